@@ -28,8 +28,11 @@ namespace DCSQrstViewer
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             // DTD processing is prohibited so the downloaded XML cannot expand entities or pull in
             // external definitions.
-            XElement xml = XElement.Load(new XmlTextReader(Resources.VER_FILE_PATH) { DtdProcessing = DtdProcessing.Prohibit });
-            return new Version(xml.XPathSelectElement(Resources.VER_FILE_PATH__xPath).Value);
+            using (XmlTextReader reader = new XmlTextReader(Resources.VER_FILE_PATH) { DtdProcessing = DtdProcessing.Prohibit })
+            {
+                XElement xml = XElement.Load(reader);
+                return new Version(xml.XPathSelectElement(Resources.VER_FILE_PATH__xPath).Value);
+            }
         }
 
         #endregion
